@@ -84,7 +84,9 @@ namespace FTDI_programmer.Tests
       [Fact]
       public void FailingToolIsReported()
          {
-         String obrazovka = Spustit(new[] { "FT232R REVEXprofi" }, "1x", Directory.CreateTempSubdirectory().FullName);
+         DirectoryInfo prazdna = Directory.CreateTempSubdirectory();
+         String obrazovka = Spustit(new[] { "FT232R REVEXprofi" }, "1x", prazdna.FullName);
+         prazdna.Delete();
          Assert.Contains("Pri programovani nastala chyba.", obrazovka);
          Assert.DoesNotContain("uspesne", obrazovka);
          }
